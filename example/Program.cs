@@ -1,0 +1,54 @@
+using System;
+using Object = UnityEngine.Object;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+// The host's part: Unity's player would load the first scene and the player would press keys and buttons.
+// Everything that then happens is the scripts' doing; this prints what each step shows.
+Scenes.Register();
+SceneManager.LoadScene("MainMenu");
+Host.Step();
+Host.Step();
+Console.WriteLine($"Scene {SceneManager.GetActiveScene().name}: volume {PlayerPrefs.GetFloat("volume")}, boss bar {PlayerPrefs.GetInt("bossHealthBar")}");
+
+Object.FindObjectsOfType<MainUI>()[0].UpdateUI("Play");
+SaveUI[] slots = Object.FindObjectsOfType<SaveUI>();
+Console.WriteLine($"Play: {string.Join(", ", slots.Select(slot => slot.SaveID.text + (slot.Create.activeSelf ? " (empty)" : "")))}");
+slots[0].CreateSave();
+Host.Step();
+Console.WriteLine($"Created {slots[0].SaveID.text}; scene {SceneManager.GetActiveScene().name}");
+
+SpeechBubble bubble = LevelUI.instance.speechBubble;
+while (SceneManager.GetActiveScene().name == "Kino-Tutorial-Intro")
+{
+    Host.Step();
+    if (bubble.continueObject.activeSelf)
+    {
+        Console.WriteLine($"Bubble: {bubble.text.text}");
+        Host.Press(KeyCode.Return);
+        Host.Step();
+        Host.Release(KeyCode.Return);
+    }
+}
+Console.WriteLine($"Scene {SceneManager.GetActiveScene().name}");
+
+Host.Step();
+Transform player = GameObject.Find("Player").transform;
+Host.SetAxis("Horizontal", 1);
+Host.Run(0.5f);
+Console.WriteLine($"Walked right: player at {player.position}");
+Host.Press(KeyCode.Space);
+Host.Step();
+Host.Release(KeyCode.Space);
+Host.Run(0.2f);
+Console.WriteLine($"Jumped: player at {player.position}");
+Host.Press(KeyCode.F);
+Host.Step();
+Host.Release(KeyCode.F);
+Host.Run(0.1f);
+Console.WriteLine($"Shot: {Object.FindObjectsOfType<Bullet>().Length} bullet at {Object.FindObjectsOfType<Bullet>()[0].transform.position}");
+while (SceneManager.GetActiveScene().name == "Kino-Tutorial-01")
+    Host.Step();
+Console.WriteLine($"Walked into the level changer at {player.position}: scene {SceneManager.GetActiveScene().name}");
+Console.WriteLine($"Save 1: level {PlayerPrefs.GetString("CurrentLevel_1")}, deaths {PlayerPrefs.GetInt("NumberOfDeaths_1")}");
