@@ -1,8 +1,8 @@
 using System;
-using Object = UnityEngine.Object;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Object = UnityEngine.Object;
 
 // The host's part: Unity's player would load the first scene and the player would press keys and buttons.
 // Everything that then happens is the scripts' doing; this prints what each step shows.
@@ -19,18 +19,9 @@ slots[0].CreateSave();
 Host.Step();
 Console.WriteLine($"Created {slots[0].SaveID.text}; scene {SceneManager.GetActiveScene().name}");
 
-SpeechBubble bubble = LevelUI.instance.speechBubble;
-while (SceneManager.GetActiveScene().name == "Kino-Tutorial-Intro")
-{
-    Host.Step();
-    if (bubble.continueObject.activeSelf)
-    {
-        Console.WriteLine($"Bubble: {bubble.text.text}");
-        Host.Press(KeyCode.Return);
-        Host.Step();
-        Host.Release(KeyCode.Return);
-    }
-}
+Host.Step();
+foreach (string line in Scenes.ReadBubble())
+    Console.WriteLine($"Bubble: {line}");
 Console.WriteLine($"Scene {SceneManager.GetActiveScene().name}");
 
 Host.Step();
@@ -38,14 +29,10 @@ Transform player = GameObject.Find("Player").transform;
 Host.SetAxis("Horizontal", 1);
 Host.Run(0.5f);
 Console.WriteLine($"Walked right: player at {player.position}");
-Host.Press(KeyCode.Space);
-Host.Step();
-Host.Release(KeyCode.Space);
+Scenes.Tap(KeyCode.Space);
 Host.Run(0.2f);
 Console.WriteLine($"Jumped: player at {player.position}");
-Host.Press(KeyCode.F);
-Host.Step();
-Host.Release(KeyCode.F);
+Scenes.Tap(KeyCode.F);
 Host.Run(0.1f);
 Console.WriteLine($"Shot: {Object.FindObjectsOfType<Bullet>().Length} bullet at {Object.FindObjectsOfType<Bullet>()[0].transform.position}");
 while (SceneManager.GetActiveScene().name == "Kino-Tutorial-01")

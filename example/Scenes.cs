@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -134,6 +135,31 @@ public static class Scenes
             prefabs.SetActive(false);
         }
         return prefabs;
+    }
+
+    // A key pressed for one frame.
+    public static void Tap(KeyCode _key)
+    {
+        Host.Press(_key);
+        Host.Step();
+        Host.Release(_key);
+    }
+
+    // Waits for each line of the speech bubble to be typed and presses Enter after it, until the bubble hides.
+    public static List<string> ReadBubble()
+    {
+        SpeechBubble bubble = global::LevelUI.instance.speechBubble;
+        List<string> lines = new List<string>();
+        for (int frame = 0; frame < 10000 && bubble.gameObject.activeSelf; frame++)
+        {
+            Host.Step();
+            if (bubble.continueObject.activeSelf)
+            {
+                lines.Add(bubble.text.text);
+                Tap(KeyCode.Return);
+            }
+        }
+        return lines;
     }
 
     public static GameObject Make(string _name, GameObject _parent, params Type[] _components)

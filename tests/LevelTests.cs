@@ -10,16 +10,16 @@ public class LevelTests : Play
         Load(() => Scenes.LevelUI());
         LevelUI ui = LevelUI.instance;
 
-        Tap(KeyCode.Escape);
+        Scenes.Tap(KeyCode.Escape);
         Assert.Equal(0, Time.timeScale);
         Assert.True(ui.puaseMenu.activeSelf);
         Assert.True(Cursor.visible);
         Assert.Equal(CursorLockMode.None, Cursor.lockState);
-        Tap(KeyCode.Escape);
+        Scenes.Tap(KeyCode.Escape);
         Assert.Equal(1, Time.timeScale);
         Assert.False(ui.puaseMenu.activeSelf);
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
-        Tap(KeyCode.Escape);
+        Scenes.Tap(KeyCode.Escape);
         ui.Resume();
         Assert.Equal(1, Time.timeScale);
         Assert.False(ui.puaseMenu.activeSelf);
@@ -35,7 +35,7 @@ public class LevelTests : Play
 
         ui.Exit();
         Assert.True(Host.quit);
-        Tap(KeyCode.Escape);
+        Scenes.Tap(KeyCode.Escape);
         ui.BackToMenu();
         Host.Step();
         Assert.Equal(1, Time.timeScale);

@@ -1,0 +1,189 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class BossTests : Play
+{
+    // Animations that go to _point and back to the start, at _speed units a second.
+    private static List<BossAnimator.Animation> Paths(int _count, Vector3 _point, float _speed)
+    {
+        return Enumerable.Range(0, _count).Select(index => new BossAnimator.Animation { points = { _point, Vector3.zero }, speed = _speed }).ToList();
+    }
+
+    private static GameObject Boss<T>(string _name, int _animations, params System.Type[] _components)
+    {
+        GameObject boss = Scenes.Make(_name, null, _components.Concat(new[] { typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(ParticleSystem), typeof(BossAnimator), typeof(T) }).ToArray());
+        Host.Set(boss.GetComponent<BossAnimator>(), "animations", Paths(_animations, new Vector3(1, 0), 10));
+        return boss;
+    }
+
+    [Fact]
+    public void BossAnimator_raises_each_point_then_the_end_and_Stop_halts_it()
+    {
+        BossAnimator animator = null;
+        Load(() => animator = Scenes.Make("Boss", null, typeof(BossAnimator)).GetComponent<BossAnimator>());
+        Host.Set(animator, "animations", Paths(2, new Vector3(1, 0), 10));
+        List<string> events = new List<string>();
+        animator.onTrigger += (index, point) => events.Add($"{index}:{point}");
+        animator.onFinished += index => events.Add($"end {index}, now {animator.currentIndex}");
+
+        animator.Play(1);
+        Host.Run(0.12f);
+        Assert.Equal(new[] { "1:0" }, events);
+        Host.Run(0.12f);
+        Assert.Equal(new[] { "1:0", "1:1", "end 1, now -1" }, events);
+        animator.Play(0);
+        Host.Run(0.06f);
+        animator.Stop();
+        Host.Run(0.2f);
+        Assert.Equal(0.6f, animator.transform.localPosition.x, 3);
+        Assert.Equal(3, events.Count);
+    }
+
+    [Fact]
+    public void J09_Absinth_attacks_in_turns_and_dies_after_ten_touches()
+    {
+        PlayerPrefs.SetInt("bossHealthBar", 1);
+        GameObject boss = null, exit = null;
+        Load(() =>
+        {
+            Scenes.LevelUI();
+            Scenes.Make("Player", null, new Vector3(3, 0), typeof(BoxCollider2D)).tag = "Player";
+            boss = Boss<Absinth>("Absinth", 1);
+            GameObject spikes = Scenes.Make("Spikes", boss, typeof(BossSpikeRotator));
+            Scenes.Make("Spike", spikes, new Vector3(0, 2), typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(BossSpike));
+            Host.Set(boss.GetComponent<Absinth>(), "lightsaberPrefab", Scenes.Make("Lightsaber", Scenes.Prefabs(), typeof(Lightsaber)));
+            Host.Set(boss.GetComponent<Absinth>(), "mjolnirPrefab", Scenes.Make("Mjolnir", Scenes.Prefabs(), typeof(BoxCollider2D), typeof(FlyingMjolnir)));
+            Host.Set(boss.GetComponent<Absinth>(), "exit", exit = Scenes.Make("Exit", null));
+            exit.SetActive(false);
+        });
+        BossAnimator animator = boss.GetComponent<BossAnimator>();
+        int loops = 0;
+        animator.onFinished += index => loops++;
+        Host.Step();
+        Assert.True(LevelUI.instance.bossHealth.activeSelf);
+        Host.Run(1.8f);
+        Assert.Equal(0, animator.currentIndex);
+        FlyingMjolnir hammer = Object.FindObjectsOfType<FlyingMjolnir>().Single();
+        Assert.Equal(5.5f, hammer.transform.position.y);
+        Assert.InRange(hammer.transform.position.x, 3, 3.5f);
+        Assert.Empty(Object.FindObjectsOfType<Lightsaber>());
+
+        Host.Run(13.3f);
+        Assert.Empty(Object.FindObjectsOfType<Lightsaber>());
+        Lightsaber saber = WaitFor<Lightsaber>(2.2f);
+        float x = saber.transform.position.x;
+        Host.Step();
+        Assert.True(saber.transform.position.x > x);
+        Assert.True(loops > 10 && animator.currentIndex == 0);
+
+        Hit(boss, "Player");
+        Assert.Equal(0.9f, LevelUI.instance.bossHealthRect.localScale.x, 3);
+        Assert.NotEqual(Color.white, boss.GetComponent<SpriteRenderer>().color);
+        Host.Run(0.2f);
+        Assert.Equal(Color.white, boss.GetComponent<SpriteRenderer>().color);
+        for (int touch = 0; touch < 9; touch++)
+            Hit(boss, "Player");
+        Host.Step();
+        Assert.True(boss.GetComponent<ParticleSystem>().isPlaying);
+        Assert.Null(boss.transform.Find("Spikes"));
+        Assert.Null(boss.GetComponent<BoxCollider2D>());
+        Assert.Equal(-1, animator.currentIndex);
+        Host.Run(9.8f);
+        Assert.False(exit.activeSelf);
+        Host.Run(0.3f);
+        Assert.True(exit.activeSelf);
+        Assert.Equal(-1, animator.currentIndex);
+    }
+
+    [Fact]
+    public void BossSpike_breaks_after_five_hammers_and_rotates_every_five_seconds()
+    {
+        GameObject spikes = null;
+        Load(() => Scenes.Make("Spike", spikes = Scenes.Make("Spikes", null, typeof(BossSpikeRotator)), typeof(SpriteRenderer), typeof(BossSpike)));
+        Host.Run(5.6f);
+        Assert.Equal(90, spikes.transform.eulerAngles.z, 1);
+        GameObject spike = spikes.transform.GetChild(0).gameObject;
+        spike.AddComponent<BoxCollider2D>();
+        for (int hammer = 0; hammer < 4; hammer++)
+            Hit(spike, "Mjolnir");
+        Assert.NotEqual(Color.white, spike.GetComponent<SpriteRenderer>().color);
+        Hit(spike, "Mjolnir");
+        Host.Step();
+        Assert.False(spike);
+    }
+
+    [Fact]
+    public void J11_Coomer_chains_moves_throws_popcorn_loses_its_mask_and_sinks_at_death()
+    {
+        PlayerPrefs.SetInt("bossHealthBar", 1);
+        GameObject boss = null, mask = null;
+        Player player = null;
+        Load(() =>
+        {
+            new GameObject("GameManager", typeof(GameManager));
+            Scenes.LevelUI();
+            player = Scenes.Player();
+            player.transform.position = new Vector3(-6, 0);
+            boss = Boss<Coomer>("Coomer", 10, typeof(Animator));
+            mask = Scenes.Make("Mask", boss);
+            GameObject popcorn = Scenes.Make("Popcorn", Scenes.Prefabs(), typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(Popcorn));
+            popcorn.GetComponent<BoxCollider2D>().size = new Vector2(0.3f, 0.3f);
+            Host.Set(boss.GetComponent<Coomer>(), "popcorn", popcorn);
+            // Animations 2, 3 and 9 last the whole fight; the others end at once
+            List<BossAnimator.Animation> animations = Paths(10, Vector3.zero, 10);
+            foreach (int slow in new[] { 2, 3, 9 })
+                animations[slow] = Paths(1, new Vector3(0, 100), 0.01f)[0];
+            Host.Set(boss.GetComponent<BossAnimator>(), "animations", animations);
+        });
+        BossAnimator animator = boss.GetComponent<BossAnimator>();
+        ParticleSystem particles = boss.GetComponent<ParticleSystem>();
+        Transform bar = LevelUI.instance.bossHealthRect;
+        Host.Step();
+        Assert.Equal(3, animator.currentIndex);
+        List<string> chain = new List<string>();
+        animator.onFinished += index => chain.Add($"{index} then {animator.currentIndex}");
+        animator.Play(0);
+        Host.Run(0.2f);
+        Assert.Equal(new[] { "0 then 1", "1 then 2" }, chain);
+        Assert.False(particles.isPlaying);
+        animator.Play(4);
+        Host.Step();
+        Assert.True(particles.isPlaying);
+
+        Popcorn corn = null;
+        for (int times = 0; times < 30 && !corn; times++)
+        {
+            animator.Play(6);
+            Host.Run(0.06f);
+            corn = Object.FindObjectsOfType<Popcorn>().FirstOrDefault();
+        }
+        animator.Play(2);
+        Host.Run(0.2f);
+        for (int shot = 0; shot < 3; shot++)
+            Hit(corn.gameObject, "Bullet");
+        Assert.Equal(87 / 88f, bar.localScale.x, 3);
+        Hit(boss, "Bullet");
+        Assert.Equal(85 / 88f, bar.localScale.x, 3);
+        for (int shot = 0; shot < 34; shot++)
+            Hit(boss, "Bullet");
+        Assert.Equal(boss.transform, mask.transform.parent);
+        Hit(boss, "Bullet");
+        Assert.Null(mask.transform.parent);
+        Assert.NotNull(mask.GetComponent<Rigidbody2D>());
+
+        Host.ParticleHit(particles, player.GetComponent<BoxCollider2D>(), player.transform.position);
+        Assert.True(LevelUI.instance.deathScreen.activeSelf);
+        for (int shot = 0; shot < 8; shot++)
+            Hit(boss, "Bullet");
+        Host.Step();
+        Assert.Equal(0.41f, boss.GetComponent<SpriteRenderer>().color.r, 3);
+        Assert.Equal(0, boss.GetComponent<Animator>().speed);
+        Host.Run(5);
+        Assert.True(boss.transform.position.y <= -10);
+        Assert.Equal(2, Scenes.ReadBubble().Count);
+        Assert.Equal("Byt-01", Scene);
+    }
+}
