@@ -24,7 +24,7 @@ public class Credits : MonoBehaviour
 
     public void Continue()
     {
-        System.Diagnostics.Process.Start("https://www.twitch.tv/examplechannel");
+        System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("https://www.twitch.tv/examplechannel") { UseShellExecute = true });
         GameManager.instance.ChangeLevel("Kino-Tutorial-Intro");
     }
 }
