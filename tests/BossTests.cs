@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Tilemaps;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -185,5 +186,70 @@ public class BossTests : Play
         Assert.True(boss.transform.position.y <= -10);
         Assert.Equal(2, Scenes.ReadBubble().Count);
         Assert.Equal("Byt-01", Scene);
+    }
+
+    [Fact]
+    public void J12_TriHard_rides_the_toxic_wall_until_45_bullets_kill_it()
+    {
+        PlayerPrefs.SetInt("bossHealthBar", 1);
+        GameObject wall = null, boss = null;
+        Transform player = null;
+        Load(() =>
+        {
+            new GameObject("GameManager", typeof(GameManager));
+            Scenes.LevelUI();
+            player = Scenes.Make("Player", null, new Vector3(5, 0), typeof(BoxCollider2D)).transform;
+            player.tag = "Player";
+            Scenes.Make("Body", player.gameObject, typeof(SpriteRenderer));
+            wall = Scenes.Make("ToxicWall", null, typeof(Tilemap), typeof(ToxicWall));
+            boss = Scenes.Make("TriHard", wall, new Vector3(11.25f, 2.5f), typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(TriHard));
+            boss.SetActive(false);
+            Host.Set(wall.GetComponent<ToxicWall>(), "triHard", boss);
+            Host.Set(boss.GetComponent<TriHard>(), "toxicWall", wall.GetComponent<ToxicWall>());
+            Host.Set(boss.GetComponent<TriHard>(), "fireworkPrefab", Scenes.Make("Firework", Scenes.Prefabs()));
+            SmoothTeleport teleport = Scenes.Make("Teleport", null, new Vector3(9, 0), typeof(BoxCollider2D), typeof(SmoothTeleport)).GetComponent<SmoothTeleport>();
+            teleport.GetComponent<BoxCollider2D>().isTrigger = true;
+            Host.Set(teleport, "player", player);
+            Host.Set(teleport, "toxicWall", wall.transform);
+            Host.Set(teleport, "position", new Vector3(20, 0));
+        });
+        int Fireworks() => wall.transform.GetComponentsInChildren<Transform>().Count(part => part.name == "Firework(Clone)");
+        Host.Run(0.2f);
+        Assert.False(boss.activeSelf);
+        Host.Step();
+        Assert.True(boss.activeSelf);
+        float x = wall.transform.position.x;
+        Host.Run(1);
+        Assert.Equal(3.8f, wall.transform.position.x - x, 1);
+        Assert.Equal(0, Fireworks());
+        Host.Run(0.4f);
+        Assert.Equal(1, Fireworks());
+        Host.Run(13.8f);
+        Assert.Equal(11, Fireworks());
+        Assert.Equal(new Color(0, 1, 0.149f, 0.745f).ToString(), wall.GetComponent<Tilemap>().color.ToString());
+        x = wall.transform.position.x;
+        Host.Run(1);
+        Assert.Equal(5.3f, wall.transform.position.x - x, 1);
+        Host.Run(9.2f);
+        Assert.Equal(11, Fireworks());
+        Assert.Equal(0.596f, wall.GetComponent<Tilemap>().color.g, 3);
+
+        x = wall.transform.position.x;
+        player.position = new Vector3(9, 0);
+        Host.Step();
+        Assert.Equal(29, player.position.x);
+        Assert.True(wall.transform.position.x > x + 20);
+        for (int shot = 0; shot < 44; shot++)
+            Hit(boss, "Bullet");
+        Assert.Equal(1 / 45f, LevelUI.instance.bossHealthRect.localScale.x, 3);
+        Hit(boss, "Bullet");
+        SpriteRenderer body = player.Find("Body").GetComponent<SpriteRenderer>();
+        x = wall.transform.position.x;
+        Host.Run(11);
+        Assert.Equal(x, wall.transform.position.x);
+        Assert.Equal("Test", Scene);
+        Host.Run(1);
+        Assert.True(body.color.a <= 0.1f);
+        Assert.Equal("MadmonqParty-01", Scene);
     }
 }
