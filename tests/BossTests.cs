@@ -252,4 +252,103 @@ public class BossTests : Play
         Assert.True(body.color.a <= 0.1f);
         Assert.Equal("MadmonqParty-01", Scene);
     }
+
+    [Fact]
+    public void J10_Mask_then_Radovan_then_the_Mask_again_and_the_final_dialogue()
+    {
+        PlayerPrefs.SetInt("bossHealthBar", 1);
+        GameObject mask = null, player = null, secondPlayer = null, lastPlayer = null, radovan = null, eyes = null, ball = null;
+        Fist left = null;
+        BossAnimator floor = null;
+        Load(() =>
+        {
+            new GameObject("GameManager", typeof(GameManager));
+            Scenes.LevelUI();
+            GameObject[] players = Enumerable.Range(0, 3).Select(index => Scenes.Make("Player", null, new Vector3(-3, -3.5f), typeof(BoxCollider2D))).ToArray();
+            (player, secondPlayer, lastPlayer) = (players[0], players[1], players[2]);
+            foreach (GameObject each in players)
+                each.tag = "Player";
+            Scenes.Make("Mask", secondPlayer);
+            secondPlayer.SetActive(false);
+            lastPlayer.SetActive(false);
+
+            mask = Boss<Mask>("Mask", 6);
+            mask.transform.position = new Vector3(0, 2);
+            Mask script = mask.GetComponent<Mask>();
+            GameObject shotgun = Scenes.Make("Shotgun", mask, typeof(Shotgun));
+            Scenes.Make("Spawn", shotgun, new Vector3(1, 0));
+            Host.Set(shotgun.GetComponent<Shotgun>(), "shotgunBulletPrefab", Scenes.Make("ShotgunBullet", Scenes.Prefabs()));
+            Host.Set(script, "shotgun", shotgun.GetComponent<Shotgun>());
+            Host.Set(script, "flyingMjolnirPrefab", Scenes.Make("Mjolnir", Scenes.Prefabs(), typeof(FlyingMjolnir)));
+            Host.Set(script, "nextPlayer", secondPlayer);
+            Host.Set(script, "laserEyes", eyes = Scenes.Make("Eyes", mask));
+            Host.Set(script, "ball", ball = Scenes.Make("Ball", null, typeof(Rigidbody2D), typeof(Ball)));
+            floor = Scenes.Make("Floor", null, typeof(BossAnimator)).GetComponent<BossAnimator>();
+            Host.Set(floor, "animations", Paths(1, new Vector3(0, 1), 10));
+            Host.Set(script, "flooTiles", floor);
+            // The left fist comes last and stays in left
+            foreach (string side in new[] { "fistRight", "fistLeft" })
+            {
+                left = Scenes.Make(side, null, typeof(Fist)).GetComponent<Fist>();
+                Host.Set(left, "target", Quaternion.Euler(0, 0, 90));
+                Host.Set(script, side, left);
+            }
+
+            radovan = Scenes.Make("Radovan", null, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(Radovan));
+            Host.Set(radovan.GetComponent<Radovan>(), "nextPlayer", lastPlayer);
+            Host.Set(radovan.GetComponent<Radovan>(), "darknest", Scenes.Make("Darkness", null));
+            Host.Set(radovan.GetComponent<Radovan>(), "multipla", Scenes.Make("Multipla", null, typeof(Multipla)));
+            Host.Set(radovan.GetComponent<Radovan>(), "maskEnemy", mask);
+            Host.Set(script, "radovan", radovan);
+            foreach (GameObject hidden in new[] { eyes, ball, radovan, GameObject.Find("Darkness"), GameObject.Find("Multipla") })
+                hidden.SetActive(false);
+        });
+
+        // Phase 1: shotgun, fist and hammer events in random turns
+        bool shot = false, punched = false, hammered = false;
+        for (int frame = 0; frame < 5000 && !(shot && punched && hammered); frame++)
+        {
+            Host.Step();
+            shot |= GameObject.Find("ShotgunBullet(Clone)");
+            punched |= left.transform.rotation != Quaternion.identity;
+            hammered |= Object.FindObjectsOfType<FlyingMjolnir>().Length > 0;
+        }
+        Assert.True(shot && punched && hammered);
+        for (int bullet = 0; bullet < 20; bullet++)
+            Hit(mask, "Bullet");
+        Assert.False(mask.activeSelf || player.activeSelf);
+        Assert.True(secondPlayer.activeSelf && radovan.activeSelf && GameObject.Find("Multipla"));
+        Assert.Equal(new Vector3(-3, -3.5f), secondPlayer.transform.position);
+
+        // Radovan: seven touches, each at least 0.4 s apart
+        Host.Step();
+        for (int touch = 0; touch < 7; touch++)
+        {
+            Host.Run(0.42f);
+            Hit(radovan, "Player");
+        }
+        Host.Run(0.2f);
+        Assert.False(radovan || secondPlayer);
+        Assert.True(lastPlayer.activeSelf && mask.activeSelf);
+        Assert.Equal(1, LevelUI.instance.bossHealthRect.localScale.x);
+
+        // Phase 2: both fists, then eyes, then the ball or the floor
+        Assert.True(left.rotate);
+        bool looked = false, rolled = false, shook = false;
+        for (int frame = 0; frame < 5000 && !(looked && rolled && shook); frame++)
+        {
+            Host.Step();
+            looked |= eyes.activeSelf;
+            rolled |= ball.activeSelf;
+            shook |= floor.currentIndex == 0;
+        }
+        Assert.True(looked && rolled && shook);
+        Hit(mask, "Player");
+        Assert.Equal(0.5f, LevelUI.instance.bossHealthRect.localScale.x);
+        Hit(mask, "Player");
+        Assert.Equal(lastPlayer.transform, mask.transform.parent);
+        Host.Run(5);
+        Assert.Equal(2, Scenes.ReadBubble().Count);
+        Assert.Equal("Hodkovice-Credits", Scene);
+    }
 }
