@@ -320,12 +320,13 @@ public class BossTests : Play
         Assert.True(secondPlayer.activeSelf && radovan.activeSelf && GameObject.Find("Multipla"));
         Assert.Equal(new Vector3(-3, -3.5f), secondPlayer.transform.position);
 
-        // Radovan: seven touches, each at least 0.4 s apart
-        Host.Step();
+        // Radovan: seven touches; one within 0.4 s of the last does not count
         for (int touch = 0; touch < 7; touch++)
         {
             Host.Run(0.42f);
             Hit(radovan, "Player");
+            Hit(radovan, "Player");
+            Assert.Equal((6 - touch) / 7f, LevelUI.instance.bossHealthRect.localScale.x, 3);
         }
         Host.Run(0.2f);
         Assert.False(radovan || secondPlayer);
