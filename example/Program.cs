@@ -34,7 +34,8 @@ Host.Run(0.2f);
 Console.WriteLine($"Jumped: player at {player.position}");
 Scenes.Tap(KeyCode.F);
 Host.Run(0.1f);
-Console.WriteLine($"Shot: {Object.FindObjectsOfType<Bullet>().Length} bullet at {Object.FindObjectsOfType<Bullet>()[0].transform.position}");
+Bullet[] bullets = Object.FindObjectsOfType<Bullet>();
+Console.WriteLine($"Shot: {bullets.Length} bullet at {bullets[0].transform.position}");
 while (SceneManager.GetActiveScene().name == "Kino-Tutorial-01")
     Host.Step();
 Console.WriteLine($"Walked into the level changer at {player.position}: scene {SceneManager.GetActiveScene().name}");

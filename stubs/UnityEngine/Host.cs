@@ -144,9 +144,7 @@ namespace UnityEngine
         public static void ParticleHit(ParticleSystem _system, Collider2D _collider, Vector3 _point)
         {
             _system.collisions.Add(new ParticleCollisionEvent { colliderComponent = _collider, intersection = _point });
-            foreach (MonoBehaviour behaviour in _system.gameObject.components.OfType<MonoBehaviour>().ToList())
-                if (behaviour.enabledNow)
-                    Send(behaviour, "OnParticleCollision", _collider.gameObject);
+            Send(_system.gameObject, "OnParticleCollision", _collider.gameObject);
             _system.collisions.Clear();
         }
 
@@ -183,6 +181,14 @@ namespace UnityEngine
             object result = method.Invoke(_behaviour, BindingFlags.DoNotWrapExceptions, null, _arguments.Take(method.GetParameters().Length).ToArray(), null);
             if (result is IEnumerator routine)
                 StartCoroutine(_behaviour, routine);
+        }
+
+        // The message to each enabled behaviour of one object.
+        internal static void Send(GameObject _gameObject, string _message, object _argument)
+        {
+            foreach (MonoBehaviour behaviour in _gameObject.components.OfType<MonoBehaviour>().ToList())
+                if (behaviour.enabledNow)
+                    Send(behaviour, _message, _argument);
         }
 
         internal static void StartCoroutine(MonoBehaviour _owner, IEnumerator _body)

@@ -37,7 +37,7 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode _key) => Host.up.Contains(_key);
         public static bool GetMouseButtonDown(int _button) => GetKeyDown(KeyCode.Mouse0 + _button);
         public static float GetAxis(string _axis) => Host.axes.GetValueOrDefault(_axis);
-        public static float GetAxisRaw(string _axis) => Host.axes.GetValueOrDefault(_axis);
+        public static float GetAxisRaw(string _axis) => GetAxis(_axis);
     }
 
     public static class Cursor

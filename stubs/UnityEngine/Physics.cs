@@ -79,15 +79,10 @@ namespace UnityEngine
 
         private static void Touch(Collider2D _self, Collider2D _other)
         {
-            bool trigger = _self.isTrigger || _other.isTrigger;
-            foreach (MonoBehaviour behaviour in _self.gameObject.components.OfType<MonoBehaviour>().ToList())
-                if (behaviour.enabledNow)
-                {
-                    if (trigger)
-                        Host.Send(behaviour, "OnTriggerEnter2D", _other);
-                    else
-                        Host.Send(behaviour, "OnCollisionEnter2D", new Collision2D { gameObject = _other.gameObject });
-                }
+            if (_self.isTrigger || _other.isTrigger)
+                Host.Send(_self.gameObject, "OnTriggerEnter2D", _other);
+            else
+                Host.Send(_self.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = _other.gameObject });
         }
 
         private static List<Collider2D> Colliders(int _layerMask)
