@@ -89,7 +89,7 @@ public class Radovan : MonoBehaviour
         this.eventChangeTimer += UnityEngine.Time.deltaTime;
         if (this.eventChangeTimer >= 6)
         {
-            this.StartEvent(Event.Normal);
+            this.StartEvent(this.currentEvent == Event.Normal ? Event.Wide : Event.Normal);
             this.eventChangeTimer = 0;
         }
 

@@ -28,6 +28,7 @@ public class SoundPlayer : MonoBehaviour
         // Stop playing
         if (sound == string.Empty) {
             audioSource.Stop();
+            audioSource.clip = null;
             yield break;
         }
 

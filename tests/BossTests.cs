@@ -319,6 +319,12 @@ public class BossTests : Play
         Assert.False(mask.activeSelf || player.activeSelf);
         Assert.True(secondPlayer.activeSelf && radovan.activeSelf && GameObject.Find("Multipla"));
         Assert.Equal(new Vector3(-3, -3.5f), secondPlayer.transform.position);
+        // After six seconds Radovan turns wide and dives (the player is kept out of reach: touches are counted below)
+        secondPlayer.transform.position = new Vector3(-3, 5);
+        Host.Run(6.1f);
+        Assert.Equal(2, radovan.transform.localScale.x);
+        Host.Run(2.1f);
+        Assert.True(radovan.transform.position.y < -1.5f);
 
         // Radovan: seven touches; one within 0.4 s of the last does not count
         for (int touch = 0; touch < 7; touch++)

@@ -141,6 +141,9 @@ public class LevelTests : Play
         Load(Host.scenes["Level "]);
         Host.Step();
         Assert.False(music.isPlaying);
+        Load(Host.scenes["Level Kino"]);
+        Host.Run(0.04f);
+        Assert.True(music.isPlaying);
     }
 
     [Fact]
