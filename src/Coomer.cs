@@ -186,8 +186,8 @@ public class Coomer : MonoBehaviour
     {
         ParticlePhysicsExtensions.GetCollisionEvents(particles, other, collisionsEvents);
 
-        foreach (ParticleCollisionEvent emitSetter in collisionsEvents)
-            if (health > 0 && emitSetter.colliderComponent && emitSetter.colliderComponent.gameObject.tag == "Player")
+        foreach (ParticleCollisionEvent collisionEvent in collisionsEvents)
+            if (health > 0 && collisionEvent.colliderComponent && collisionEvent.colliderComponent.gameObject.tag == "Player")
                 GameObject.Find("Player").GetComponent<Player>().Death();
     }
 }

@@ -262,9 +262,9 @@ public class Mask : MonoBehaviour
         }
     }
 
-    private void StartEvent(Event newRvent)
+    private void StartEvent(Event newEvent)
     {
-        this.currentEvent = newRvent;
+        this.currentEvent = newEvent;
         this.eventChangeTimer = 0;
         this.animator.Stop();
 
