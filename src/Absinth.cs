@@ -59,8 +59,8 @@ public class Absinth : MonoBehaviour
         this.eventTimer += UnityEngine.Time.deltaTime;
         if (this.eventTimer >= 15)
         {
-            this.currentEvent = (Event)(((int)(this.currentEvent)) + 1);
-            if (((int)(this.currentEvent)) >= System.Enum.GetNames(typeof(Absinth.Event)).Length)
+            this.currentEvent = this.currentEvent + 1;
+            if ((int)this.currentEvent >= System.Enum.GetNames(typeof(Absinth.Event)).Length)
                 this.currentEvent = Event.Lightsaber;
 
             this.eventTimer = 0;

@@ -18,7 +18,7 @@ public class Player : MonoBehaviour
     private float gunCoolDown = 0.15f;
     private float gunTime;
     private int jumps;
-    private Vector2 groundCheckerScale = new Vector3(0.35f, 0.03f);
+    private Vector2 groundCheckerScale = new Vector2(0.35f, 0.03f);
     private bool facingRight = true;
     private Rigidbody2D rb;
     private Animator animator;
@@ -93,7 +93,7 @@ public class Player : MonoBehaviour
 
     private void CheckGround()
     {
-        bool isGrounded = Physics2D.OverlapBox(groundChecker.position, groundCheckerScale, 0f, (int)groundMask);
+        bool isGrounded = Physics2D.OverlapBox(groundChecker.position, groundCheckerScale, 0f, groundMask);
         if (isGrounded) jumps = 2;
         else if (jumps == 2) jumps = 1;
     }

@@ -46,9 +46,9 @@ public class PlayerJumper : MonoBehaviour
     private void FixedUpdate()
     {
         rb.velocity = new Vector2(rb.velocity.x, Mathf.Max(-21.5f, rb.velocity.y));
-        isGroundedMovement = Physics2D.OverlapBox(groundCheckerMovement.position, groundCheckerMovement.localScale, 0f, (int)groundMask);
-        isGroundedFall = Physics2D.OverlapBox(groundCheckerFall.position, groundCheckerFall.localScale, 0f, (int)groundMask);
-        bool betweenPoints = Physics2D.Linecast(groundCheckerAngleStart.position, groundCheckerAngleEnd.position, (int)groundMask);
+        isGroundedMovement = Physics2D.OverlapBox(groundCheckerMovement.position, groundCheckerMovement.localScale, 0f, groundMask);
+        isGroundedFall = Physics2D.OverlapBox(groundCheckerFall.position, groundCheckerFall.localScale, 0f, groundMask);
+        bool betweenPoints = Physics2D.Linecast(groundCheckerAngleStart.position, groundCheckerAngleEnd.position, groundMask);
 
         if (freeze) return;
 

@@ -12,7 +12,7 @@ public class PlayerRoller : MonoBehaviour
     private float jumpForce = 315f;
     private float maxX = 6.25f;
     private float maxY = 6.45f;
-    private Vector2 groundCheckerScale = new Vector3(0.65f, 0.075f);
+    private Vector2 groundCheckerScale = new Vector2(0.65f, 0.075f);
     private Rigidbody2D rb;
     private AudioSource audioSource;
     private GameObject deathScreen;
@@ -50,7 +50,7 @@ public class PlayerRoller : MonoBehaviour
 
         rb.velocity = new Vector2(Mathf.Clamp(rb.velocity.x, -maxX, maxX), rb.velocity.y);
         rb.velocity = new Vector2(rb.velocity.x, Mathf.Min(rb.velocity.y, maxY));
-        bool isGrounded = Physics2D.OverlapBox(transform.position + groundOffset, groundCheckerScale, 0f, (int)groundMask);
+        bool isGrounded = Physics2D.OverlapBox(transform.position + groundOffset, groundCheckerScale, 0f, groundMask);
 
         if ((Input.GetKeyDown(KeyCode.Space) || Input.GetKeyDown(KeyCode.W)) & isGrounded)
         {
