@@ -40,7 +40,7 @@ public class Mask : MonoBehaviour
     private Fist fistRight;
 
     private float health = 20;
-    private int faze = 0;
+    private int phase = 0;
 
     private UnityEngine.SpriteRenderer sprite;
     private BossAnimator animator;
@@ -75,8 +75,8 @@ public class Mask : MonoBehaviour
 
     void OnEnable()
     {
-        this.faze++;
-        if (this.faze == 1)
+        this.phase++;
+        if (this.phase == 1)
             return;
 
         this.health = 2;
@@ -117,7 +117,7 @@ public class Mask : MonoBehaviour
         this.eventChangeTimer += UnityEngine.Time.deltaTime;
         if (this.eventChangeTimer >= this.eventChange)
         {
-            if (this.faze == 1)
+            if (this.phase == 1)
             {
                 switch (this.currentEvent)
                 {
@@ -332,8 +332,8 @@ public class Mask : MonoBehaviour
 
     void OnCollisionEnter2D(UnityEngine.Collision2D _collision)
     {
-        if (_collision.gameObject.tag != "Bullet" && this.faze == 1
-            || _collision.gameObject.tag != "Player" && this.faze == 2
+        if (_collision.gameObject.tag != "Bullet" && this.phase == 1
+            || _collision.gameObject.tag != "Player" && this.phase == 2
             || this.health <= 0)
             return;
 
@@ -343,14 +343,14 @@ public class Mask : MonoBehaviour
         this.health--;
         LevelUI.instance.UpdateHealth(this.health);
 
-        if (this.faze == 1)
+        if (this.phase == 1)
             Destroy(_collision.gameObject);
 
         if (health <= 0 && LevelUI.instance.deathScreen.activeSelf == false)
         {
             this.animator.Stop();
 
-            if (this.faze == 1)
+            if (this.phase == 1)
             {
                 GameObject player = UnityEngine.GameObject.Find("Player");
                 player.SetActive(false);
